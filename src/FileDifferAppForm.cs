@@ -494,7 +494,8 @@ namespace FileDifferApp
                 {
                     // Every COM reference to each file is released at once, so that the engine
                     // unloads the file now rather than waiting for garbage collection.
-                    Marshal.FinalReleaseComObject(mFilesToDiffFileHolderList[fileIndex].FileObject);
+                    if (Marshal.IsComObject(mFilesToDiffFileHolderList[fileIndex].FileObject))
+                        Marshal.FinalReleaseComObject(mFilesToDiffFileHolderList[fileIndex].FileObject);
                     mFilesToDiffFileHolderList[fileIndex] = null;
                 }
                 mFilesToDiffFileHolderList.Clear();
@@ -512,7 +513,8 @@ namespace FileDifferApp
                 // The control's reference is cleared first, so that it does not keep using a file
                 // object that has already been released.
                 mFileDifferControl.MergedFileHolder = null;
-                Marshal.FinalReleaseComObject(mMergedFileHolder.FileObject);
+                if (Marshal.IsComObject(mMergedFileHolder.FileObject))
+                    Marshal.FinalReleaseComObject(mMergedFileHolder.FileObject);
                 mMergedFileHolder = null;
             }
         }
