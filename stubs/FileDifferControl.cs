@@ -590,6 +590,7 @@ namespace FileDifferUI
             {
                 using (SaveFileDialog dialog = new SaveFileDialog { Filter = "XML files (*.xml)|*.xml", DefaultExt = "xml" })
                 {
+                    dialog.InitialDirectory = mFileHolders.Count > 0 ? System.IO.Path.GetDirectoryName(mFileHolders[0].FilePath) : "";
                     if (dialog.ShowDialog() != DialogResult.OK)
                     {
                         return;

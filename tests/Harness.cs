@@ -222,6 +222,18 @@ namespace FileDiffer.Tests
         }
 
         /// <summary>
+        /// Types the path into a file dialog's file name box and presses Save.
+        /// </summary>
+        public static Action<Form> SaveAs(string path)
+        {
+            return form =>
+            {
+                Harness.Find<ComboBox>(form).First(box => box.DropDownStyle == ComboBoxStyle.DropDown && box.GetType() == typeof(ComboBox)).Text = path;
+                Harness.Find<Button>(form).First(b => b.Text == "Save").PerformClick();
+            };
+        }
+
+        /// <summary>
         /// Types into the dialog's text boxes, in order, then presses OK.
         /// </summary>
         public static Action<Form> Fill(params string[] texts)
