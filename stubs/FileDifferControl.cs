@@ -193,7 +193,7 @@ namespace FileDifferUI
 
         public bool CanCollapseAllDifferences
         {
-            get { return AllNodes().Exists(node => node.IsExpanded); }
+            get { return AllNodes().Exists(CanCollapse); }
         }
 
         public bool CanExpandAllDifferences
@@ -203,7 +203,7 @@ namespace FileDifferUI
 
         public bool CanCollapseAllItemsUnderSelectedDifference
         {
-            get { return mTree.SelectedNode != null && Subtree(mTree.SelectedNode).Exists(node => node.IsExpanded); }
+            get { return mTree.SelectedNode != null && Subtree(mTree.SelectedNode).Exists(CanCollapse); }
         }
 
         public bool CanExpandAllItemsUnderSelectedDifference
@@ -377,7 +377,7 @@ namespace FileDifferUI
             }
             foreach (TreeNode node in AllNodes())
             {
-                if (mSavedLayout == null || mSavedLayout.Contains(node.FullPath))
+                if (node.Nodes.Count > 0 && (mSavedLayout == null || mSavedLayout.Contains(node.FullPath)))
                 {
                     node.Expand();
                 }
@@ -455,6 +455,11 @@ namespace FileDifferUI
                 nodes.AddRange(Subtree(child));
             }
             return nodes;
+        }
+
+        private static bool CanCollapse(TreeNode node)
+        {
+            return node.Nodes.Count > 0 && node.IsExpanded;
         }
 
         private static bool CanExpand(TreeNode node)

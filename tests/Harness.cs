@@ -109,6 +109,19 @@ namespace FileDiffer.Tests
             return Nodes(Tree.Nodes).Select(node => node.Text).ToList();
         }
 
+        /// <summary>
+        /// Pumps messages until the condition holds; fails after 30 seconds.
+        /// </summary>
+        public static void WaitFor(Func<bool> condition)
+        {
+            DateTime limit = DateTime.UtcNow.AddSeconds(30);
+            while (!condition())
+            {
+                Assert.True(DateTime.UtcNow < limit, "The condition did not come true.");
+                Application.DoEvents();
+            }
+        }
+
         public static IEnumerable<TreeNode> Nodes(TreeNodeCollection nodes)
         {
             foreach (TreeNode node in nodes)
@@ -203,13 +216,13 @@ namespace FileDiffer.Tests
         }
 
         /// <summary>
-        /// Closes the dialog with the button of that result, or with the result itself when it has none.
+        /// Closes the dialog with the button named after that result, or with the result itself when it has none.
         /// </summary>
         public static Action<Form> Press(DialogResult result)
         {
             return form =>
             {
-                Button button = Harness.Find<Button>(form).FirstOrDefault(b => b.DialogResult == result);
+                Button button = Harness.Find<Button>(form).FirstOrDefault(b => b.Text == result.ToString());
                 if (button != null)
                 {
                     button.PerformClick();

@@ -52,6 +52,7 @@ namespace FileDiffer.Tests
 
                 Assert.Empty(Dialogs.Answer(() => harness.Open(paths)));
 
+                Assert.Matches("^File Differ( \\(64-bit\\))?$", harness.Form.Text);
                 Assert.Equal(1, harness.Control.NumberOfConflicts);
                 Assert.Equal(paths[3], harness.Control.MergedFileHolder.FilePath);
                 Assert.True(harness.Control.MergedFileHolder.IsModifiedByUser);
@@ -121,6 +122,27 @@ namespace FileDiffer.Tests
         }
 
         [Fact]
+        public void TheSelectFilesButtonAndADoubleClickInTheFilesPaneOpenTheDialog()
+        {
+            using (Harness harness = new Harness())
+            {
+                harness.Open(harness.Write("a.seq", "[Main]", "A = 1"), harness.Write("b.seq", "[Main]", "A = 2"));
+                ListBox files = Harness.Find<ListBox>(harness.Control).Single();
+                string focused = null;
+
+                List<string> seen = Dialogs.Answer(() =>
+                {
+                    Harness.Find<ToolStrip>(harness.Control).Single().Items[0].PerformClick();
+                    files.SelectedIndex = 1;
+                    typeof(Control).GetMethod("OnDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(files, new object[] { EventArgs.Empty });
+                }, Dialogs.Press(DialogResult.Cancel), form => { focused = form.ActiveControl.Name; Dialogs.Press(DialogResult.Cancel)(form); });
+
+                Assert.Equal(2, seen.Count);
+                Assert.Equal("File 2", focused);
+            }
+        }
+
+        [Fact]
         public void AnEmptyFile2IsRefusedAndTheDialogStays()
         {
             using (Harness harness = new Harness())
@@ -154,7 +176,7 @@ namespace FileDiffer.Tests
                 harness.OpenMenu("mFileToolStripMenuItem");
                 Assert.True(harness.Item("mSaveFile2ToolStripMenuItem").Enabled);
                 Assert.False(harness.Item("mSaveFile1ToolStripMenuItem").Enabled);
-                harness.Click("mSaveToolStripMenuItem");
+                harness.Click("mSaveFile2ToolStripMenuItem");
 
                 Assert.Equal("[Main]\nA = 1\nB = same\n\n", File.ReadAllText(b));
                 Assert.False(harness.Holders[1].IsModifiedByUser);
@@ -194,7 +216,7 @@ namespace FileDiffer.Tests
                 Assert.False(File.Exists(paths[3]));
 
                 harness.Control.FindNextConflict();
-                KeyDown(harness, Keys.Control | Keys.D2);
+                harness.Tree.ContextMenuStrip.Items[1].PerformClick();
                 Assert.Empty(Dialogs.Answer(() => harness.Click("mSaveToolStripMenuItem")));
 
                 Assert.Equal("[Main]\nA = 1a\nB = 2x\nC = c2\nD = d\n\n", File.ReadAllText(paths[3]));
