@@ -64,7 +64,7 @@ namespace TSFileDiffer.Interop
     /// </summary>
     public class FileDiffer
     {
-        public const string TypesSection = "Types";
+        private const string TypesSection = "Types";
 
         private List<PropertyObjectFile> mFiles;
         private bool mListTypes;

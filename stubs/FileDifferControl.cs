@@ -125,7 +125,7 @@ namespace FileDifferUI
 
             ToolStrip toolStrip = new ToolStrip { Dock = DockStyle.Top };
             mSelectFilesButton = new ToolStripButton("Select Files...", null, delegate { RaiseOpenFiles(false, -1); });
-            mSelectFilesButton.Visible = false;
+            mSelectFilesButton.Available = false;
             toolStrip.Items.Add(mSelectFilesButton);
             toolStrip.Items.Add(new ToolStripButton("Save", null, delegate { Raise(SaveFiles); }));
             toolStrip.Items.Add(new ToolStripButton("Rediff", null, delegate { ReDiffFiles(false); }));
@@ -142,8 +142,8 @@ namespace FileDifferUI
 
         public bool ParentControlHandlesDiffingToolButton
         {
-            get { return mSelectFilesButton.Visible; }
-            set { mSelectFilesButton.Visible = value; }
+            get { return mSelectFilesButton.Available; }
+            set { mSelectFilesButton.Available = value; }
         }
 
         public int FilesAndDiffsSplitterDistance

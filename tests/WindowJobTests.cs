@@ -195,12 +195,12 @@ namespace FileDiffer.Tests
                 File.WriteAllText(b, "[Main]\nA = 3\n");
                 File.SetLastWriteTimeUtc(b, DateTime.UtcNow.AddMinutes(1));
 
-                // Closing the About box activates the window again. Under Mono the window manager may
-                // name the active window only after the form's deferred check has run, so the user's
-                // act is repeated until the reload is seen.
+                // Cancelling the Open dialog activates the window again. Under Mono the window manager
+                // may name the active window only after the form's deferred check has run, so the
+                // user's act is repeated until the reload is seen.
                 Harness.WaitFor(() =>
                 {
-                    Dialogs.Answer(() => harness.Click("mAboutFileDifferMenuItem"), Dialogs.Press(DialogResult.OK));
+                    Dialogs.Answer(() => harness.Click("mOpenFileDlgToolStripMenuItem"), Dialogs.Press(DialogResult.Cancel));
                     Application.DoEvents();
                     return harness.NodeTexts().Contains("A: Changed | File 1: 1 | File 2: 3");
                 });
