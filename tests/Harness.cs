@@ -22,11 +22,25 @@ namespace FileDiffer.Tests
         public readonly Engine Engine = new EngineClass();
         public FileDifferSettingsFile Settings;
         public FileDifferAppForm Form;
+        /// <summary>
+        /// Closes the dialogs still open after 45 seconds, such as a progress dialog that no end of
+        /// diffing closes, so that a broken job fails its test instead of hanging it.
+        /// </summary>
+        private System.Threading.Timer mWatchdog;
+        private bool mTimedOut = false;
 
         public Harness()
         {
             Directory.CreateDirectory(Folder);
             Settings = new FileDifferSettingsFile(Engine, PathOf("FileDiffer.ini"));
+            mWatchdog = new System.Threading.Timer(delegate
+            {
+                mTimedOut = true;
+                foreach (Form form in Application.OpenForms.Cast<Form>().Where(form => form.Modal).ToList())
+                {
+                    form.BeginInvoke(new Action(form.Close));
+                }
+            }, null, 45000, 5000);
         }
 
         public string PathOf(string name)
@@ -151,6 +165,7 @@ namespace FileDiffer.Tests
 
         public void Dispose()
         {
+            mWatchdog.Dispose();
             if (Form != null && !Form.IsDisposed)
             {
                 Form.Dispose();
@@ -162,6 +177,7 @@ namespace FileDiffer.Tests
             catch (IOException)
             {
             }
+            Assert.False(mTimedOut, "A dialog was still open after 45 seconds.");
         }
     }
 

@@ -77,9 +77,11 @@ namespace FileDiffer.Tests
                 string b = harness.Write("b.seq", "[Main]", "A = 2");
                 harness.Open(a, b);
                 File.WriteAllText(b, "[Main]\nA = 3\n");
+                harness.Click("mCollapseAllToolStripMenuItem");
 
                 harness.Click("mRediffToolStripMenuItem");
                 Assert.Equal(new[] { "Main", "A: Changed | File 1: 1 | File 2: 3" }, harness.NodeTexts());
+                Assert.False(harness.Tree.Nodes[0].IsExpanded);
 
                 harness.Click("mSwitchSidesToolStripMenuItem");
                 Assert.Equal(new[] { "Main", "A: Changed | File 1: 3 | File 2: 1" }, harness.NodeTexts());
