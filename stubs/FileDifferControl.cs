@@ -561,8 +561,8 @@ namespace FileDifferUI
         public void FindNextConflict()
         {
             List<TreeNode> nodes = AllNodes();
-            int start = nodes.IndexOf(mTree.SelectedNode) + 1;
-            SelectNode(nodes.FindIndex(start, IsUnresolvedConflict) >= 0 ? nodes[nodes.FindIndex(start, IsUnresolvedConflict)] : null);
+            int index = nodes.FindIndex(nodes.IndexOf(mTree.SelectedNode) + 1, IsUnresolvedConflict);
+            SelectNode(index >= 0 ? nodes[index] : null);
         }
 
         public void FindPreviuosConflict()
