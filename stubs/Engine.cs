@@ -221,13 +221,18 @@ namespace NationalInstruments.TestStand.Interop.API
             ChangeCount++;
         }
 
-        private void StoreValue(string section, string key, string value)
+        private void AddSection(string section)
         {
             if (!mKeys.ContainsKey(section))
             {
                 mSectionNames.Add(section);
                 mKeys[section] = new List<string>();
             }
+        }
+
+        private void StoreValue(string section, string key, string value)
+        {
+            AddSection(section);
             if (value == null)
             {
                 mKeys[section].Remove(key);
@@ -263,11 +268,7 @@ namespace NationalInstruments.TestStand.Interop.API
                 if (line.StartsWith("["))
                 {
                     section = line.Substring(1, separator - 1).Trim();
-                    if (!mKeys.ContainsKey(section))
-                    {
-                        mSectionNames.Add(section);
-                        mKeys[section] = new List<string>();
-                    }
+                    AddSection(section);
                 }
                 else
                 {

@@ -130,29 +130,21 @@ namespace FileDiffer.Tests
                 string[] file = { "mSaveToolStripMenuItem", "mSaveAsToolStripMenuItem", "mSaveFile1ToolStripMenuItem", "mSaveFileAs1ToolStripMenuItem", "mSaveFile2ToolStripMenuItem", "mSaveFileAs2ToolStripMenuItem", "mGenerateRepotToolStripMenuItem" };
                 string[] view = { "mRediffToolStripMenuItem", "mSwitchSidesToolStripMenuItem" };
                 string[] search = { "mNextDiffToolStripMenuItem", "mPreviousDiffOverToolStripMenuItem", "mNextConflictToolStripMenuItem", "mPreviousConflictToolStripMenuItem" };
+                Action openMenus = () => Array.ForEach(new[] { "mFileToolStripMenuItem", "mViewToolStripMenuItem", "mSearchToolStripMenuItem" }, harness.OpenMenu);
                 harness.NewForm(new List<string>());
-                foreach (string menu in new[] { "mFileToolStripMenuItem", "mViewToolStripMenuItem", "mSearchToolStripMenuItem" })
-                {
-                    harness.OpenMenu(menu);
-                }
+                openMenus();
                 Assert.Equal(new bool[7], enabled(file));
                 Assert.Equal(new bool[2], enabled(view));
                 Assert.Equal(new bool[4], enabled(search));
 
                 harness.OpenAndDiff(harness.Write("a.seq", "[Main]", "A = 1"), harness.Write("b.seq", "[Main]", "A = 2"));
-                foreach (string menu in new[] { "mFileToolStripMenuItem", "mViewToolStripMenuItem", "mSearchToolStripMenuItem" })
-                {
-                    harness.OpenMenu(menu);
-                }
+                openMenus();
                 Assert.Equal(new[] { false, false, false, true, false, true, true }, enabled(file));
                 Assert.Equal(new[] { true, true }, enabled(view));
                 Assert.Equal(new[] { true, true, false, false }, enabled(search));
 
                 harness.OpenAndDiff(JobTests.Merge(harness));
-                foreach (string menu in new[] { "mFileToolStripMenuItem", "mViewToolStripMenuItem", "mSearchToolStripMenuItem" })
-                {
-                    harness.OpenMenu(menu);
-                }
+                openMenus();
                 Assert.Equal(new[] { true, true, false, false, false, false, true }, enabled(file));
                 Assert.Equal(new[] { true, false }, enabled(view));
                 Assert.Equal(new[] { true, true, true, true }, enabled(search));
