@@ -1,4 +1,4 @@
-// Stand-in for the engine's API (NationalInstruments.TestStand.Interop.API): a plain host that lets FileDiffer run, not a rebuild.
+// Stand-in for the engine's API: a plain host that lets FileDiffer run, not a rebuild.
 using System;
 using System.Collections.Generic;
 using System.IO;

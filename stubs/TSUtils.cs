@@ -1,4 +1,4 @@
-// Stand-in for the engine's utility library (NationalInstruments.TestStand.TSUtils): resource strings, messages, images, help.
+// Stand-in for the engine's utility library: resource strings, messages, images, help.
 using System;
 using System.Collections.Generic;
 using System.IO;
