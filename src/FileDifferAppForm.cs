@@ -320,6 +320,14 @@ namespace FileDifferApp
             worker.DoWork -= worker_DoWork;
             worker.RunWorkerCompleted -= worker_RunWorkerCompleted;
 
+            // An error in the background load is shown, and the files are closed so that nothing is diffed.
+            if (e.Error != null)
+            {
+                MiscUtil.DisplayException(mEngine, e.Error);
+                ClearDifferencesInfoOnFileDifferControl();
+                CloseFileHolders();
+            }
+
             UpdateCaption();
 
             // The diff runs on the UI thread, after the files were opened on the worker thread.
@@ -466,6 +474,9 @@ namespace FileDifferApp
                         MessageBox.Show(mTranslator.Translate("FAILED_TO_OPEN_FILE").Replace("%1", filePathList[fileIndex]), MessageBoxCaption, MessageBoxButtons.OK);
                     }
 
+                    // A file that was read but not added, such as one left locked, is released too.
+                    if (file != null && Marshal.IsComObject(file))
+                        Marshal.FinalReleaseComObject(file);
                     CloseFileHolders();
                     return;
                 }
@@ -526,9 +537,9 @@ namespace FileDifferApp
 
             if (mMergedFileHolder == null)
             {
-                // This prompt applies only to a two-file diff. Any other count closes without
-                // asking.
-                if ((mFilesToDiffFileHolderList.Count == 2) && (mFilesToDiffFileHolderList[0].IsModifiedByUser || mFilesToDiffFileHolderList[1].IsModifiedByUser))
+                // This prompt applies only to a two-file diff. Any other count, or no list when
+                // the first load failed, closes without asking.
+                if ((mFilesToDiffFileHolderList != null) && (mFilesToDiffFileHolderList.Count == 2) && (mFilesToDiffFileHolderList[0].IsModifiedByUser || mFilesToDiffFileHolderList[1].IsModifiedByUser))
                 {
                     string saveMessage;
                     string saveCaption = mTranslator.Translate("SAVE_MODIFIED_FILES_CAPTION");
@@ -619,11 +630,13 @@ namespace FileDifferApp
                 if (reuseFiles == false)
                 {
                     // fileToSelect is handed to the dialog as it stands; the open menu passes -1.
-                    DifferSelectFilesForm newForm = new DifferSelectFilesForm(Engine, mDifferSettingsFile, true, fileList, fileToSelect);
-                    if (newForm.ShowDialog(this) == DialogResult.OK)
+                    using (DifferSelectFilesForm newForm = new DifferSelectFilesForm(Engine, mDifferSettingsFile, true, fileList, fileToSelect))
                     {
-                        fileList = newForm.SelectedFiles;
-                        okToOpenFiles = true;
+                        if (newForm.ShowDialog(this) == DialogResult.OK)
+                        {
+                            fileList = newForm.SelectedFiles;
+                            okToOpenFiles = true;
+                        }
                     }
                 }
 

@@ -81,6 +81,24 @@ namespace FileDiffer.Tests
         }
 
         [Fact]
+        public void AnErrorWhileLoadingIsShownAndNothingIsDiffed()
+        {
+            using (Harness harness = new Harness())
+            {
+                harness.Open(harness.Write("a.seq", "[Main]", "A = 1"), harness.Write("b.seq", "[Main]", "A = 2"));
+                harness.Form.UpdateDiffingStatus += (sender, e) => { throw new InvalidOperationException("The engine failed."); };
+
+                List<string> seen = Dialogs.Answer(() => harness.Click("mRediffToolStripMenuItem"));
+
+                // Mono's Invoke hands the error on wrapped, so only the error box is checked.
+                Assert.StartsWith("Error: ", seen.Single());
+                Assert.Empty(harness.Holders);
+                Assert.Null(harness.Control.FileDiffer);
+                Assert.EndsWith(" - no files are being compared", harness.Form.Text);
+            }
+        }
+
+        [Fact]
         public void AProtectedFileOpensWithItsPassword()
         {
             using (Harness harness = new Harness())

@@ -18,6 +18,9 @@ namespace FileDiffer.Tests
                 Assert.Equal(new[] { "Comparing Again: No licence is available for ApplicationID_SequenceEditor." }, seen);
                 Assert.Null(harness.Control.FileDiffer);
                 Assert.Null(harness.Holders);
+
+                harness.Click("mExitToolStripMenuItem");
+                Assert.True(harness.Form.IsDisposed);
             }
         }
     }
