@@ -41,7 +41,7 @@ namespace FileDifferApp
             this.mSaveFileAs2ToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.mSaveAsToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripSeparator2 = new System.Windows.Forms.ToolStripSeparator();
-            this.mGenerateRepotToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.mGenerateReportToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripSeparator3 = new System.Windows.Forms.ToolStripSeparator();
             this.mExitToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.mEditMenuToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
@@ -118,7 +118,7 @@ namespace FileDifferApp
             this.mSaveFileAs2ToolStripMenuItem,
             this.mSaveAsToolStripMenuItem,
             this.toolStripSeparator2,
-            this.mGenerateRepotToolStripMenuItem,
+            this.mGenerateReportToolStripMenuItem,
             this.toolStripSeparator3,
             this.mExitToolStripMenuItem});
             this.mFileToolStripMenuItem.Name = "mFileToolStripMenuItem";
@@ -187,13 +187,13 @@ namespace FileDifferApp
             this.toolStripSeparator2.Name = "toolStripSeparator2";
             this.toolStripSeparator2.Size = new System.Drawing.Size(218, 6);
             // 
-            // mGenerateRepotToolStripMenuItem
+            // mGenerateReportToolStripMenuItem
             // 
-            this.mGenerateRepotToolStripMenuItem.Name = "mGenerateRepotToolStripMenuItem";
-            this.mGenerateRepotToolStripMenuItem.ShortcutKeys = ((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.R | System.Windows.Forms.Keys.Control)));
-            this.mGenerateRepotToolStripMenuItem.Size = new System.Drawing.Size(221, 22);
-            this.mGenerateRepotToolStripMenuItem.Text = "GENERATE_REPORT";
-            this.mGenerateRepotToolStripMenuItem.Click += new System.EventHandler(this.mGenerateRepotToolStripMenuItem_Click);
+            this.mGenerateReportToolStripMenuItem.Name = "mGenerateReportToolStripMenuItem";
+            this.mGenerateReportToolStripMenuItem.ShortcutKeys = ((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.R | System.Windows.Forms.Keys.Control)));
+            this.mGenerateReportToolStripMenuItem.Size = new System.Drawing.Size(221, 22);
+            this.mGenerateReportToolStripMenuItem.Text = "GENERATE_REPORT";
+            this.mGenerateReportToolStripMenuItem.Click += new System.EventHandler(this.mGenerateReportToolStripMenuItem_Click);
             // 
             // toolStripSeparator3
             // 
@@ -468,7 +468,7 @@ namespace FileDifferApp
         private System.Windows.Forms.ToolStripMenuItem mExitToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem mEditMenuToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem mOptionsToolStripMenuItem;
-        private System.Windows.Forms.ToolStripMenuItem mGenerateRepotToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem mGenerateReportToolStripMenuItem;
         private System.Windows.Forms.ToolStripSeparator toolStripSeparator3;
         private System.Windows.Forms.ToolStripMenuItem mViewToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem mShowHideToolStripMenuItem;

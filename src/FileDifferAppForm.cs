@@ -154,8 +154,8 @@ namespace FileDifferApp
             mSaveFile2ToolStripMenuItem.Image = TSImages.ImageList.Images[@"NI_UIControls\file_save_all.ico"];
             mSaveFileAs2ToolStripMenuItem.Text = mTranslator.Translate("SAVE_AS_FILE2_MENU");
             mSaveFileAs2ToolStripMenuItem.Image = TSImages.ImageList.Images[@"NI_FileDiffer\SaveAs.ico"];
-            mGenerateRepotToolStripMenuItem.Text = mTranslator.Translate("GENERATE_REPORT_MENU");
-            mGenerateRepotToolStripMenuItem.Image = TSImages.ImageList.Images[@"NI_FileDiffer\Report.ico"];
+            mGenerateReportToolStripMenuItem.Text = mTranslator.Translate("GENERATE_REPORT_MENU");
+            mGenerateReportToolStripMenuItem.Image = TSImages.ImageList.Images[@"NI_FileDiffer\Report.ico"];
             mExitToolStripMenuItem.Text = mTranslator.Translate("EXIT_MENU");
             mEditMenuToolStripMenuItem.Text = mTranslator.Translate("EDIT_MENU");
             mOptionsToolStripMenuItem.Image = TSImages.ImageList.Images[@"NI_FileDiffer\Options.ico"];
@@ -1240,7 +1240,7 @@ namespace FileDifferApp
             }
         }
 
-        private void mGenerateRepotToolStripMenuItem_Click(object sender, EventArgs e)
+        private void mGenerateReportToolStripMenuItem_Click(object sender, EventArgs e)
         {
             mFileDifferControl.GenerateReport("");
         }
@@ -1354,7 +1354,7 @@ namespace FileDifferApp
             mSaveFileAs1ToolStripMenuItem.Enabled = anyFilesDiffed;
             mSaveFile2ToolStripMenuItem.Enabled = anyFilesDiffed;
             mSaveFileAs2ToolStripMenuItem.Enabled = anyFilesDiffed;
-            mGenerateRepotToolStripMenuItem.Enabled = anyFilesDiffed;
+            mGenerateReportToolStripMenuItem.Enabled = anyFilesDiffed;
 
             if (anyFilesDiffed)
             {
@@ -1392,7 +1392,7 @@ namespace FileDifferApp
                         mSaveFileAs1ToolStripMenuItem.Enabled = false;
                         mSaveFile2ToolStripMenuItem.Enabled = false;
                         mSaveFileAs2ToolStripMenuItem.Enabled = false;
-                        mGenerateRepotToolStripMenuItem.Enabled = false;
+                        mGenerateReportToolStripMenuItem.Enabled = false;
                     }
                 }
             }

@@ -251,7 +251,7 @@ namespace FileDiffer.Tests
                 string report = harness.PathOf("report.xml");
                 harness.Open(a, b);
 
-                Dialogs.Answer(() => harness.Click("mGenerateRepotToolStripMenuItem"), Dialogs.SaveAs(report));
+                Dialogs.Answer(() => harness.Click("mGenerateReportToolStripMenuItem"), Dialogs.SaveAs(report));
 
                 XElement root = XElement.Load(report);
                 Assert.Equal(new[] { a, b }, root.Element("Files").Elements().Select(file => (string)file.Attribute("Path")));

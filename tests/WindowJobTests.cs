@@ -127,7 +127,7 @@ namespace FileDiffer.Tests
             using (Harness harness = new Harness())
             {
                 Func<string[], bool[]> enabled = names => names.Select(name => harness.Item(name).Enabled).ToArray();
-                string[] file = { "mSaveToolStripMenuItem", "mSaveAsToolStripMenuItem", "mSaveFile1ToolStripMenuItem", "mSaveFileAs1ToolStripMenuItem", "mSaveFile2ToolStripMenuItem", "mSaveFileAs2ToolStripMenuItem", "mGenerateRepotToolStripMenuItem" };
+                string[] file = { "mSaveToolStripMenuItem", "mSaveAsToolStripMenuItem", "mSaveFile1ToolStripMenuItem", "mSaveFileAs1ToolStripMenuItem", "mSaveFile2ToolStripMenuItem", "mSaveFileAs2ToolStripMenuItem", "mGenerateReportToolStripMenuItem" };
                 string[] view = { "mRediffToolStripMenuItem", "mSwitchSidesToolStripMenuItem" };
                 string[] search = { "mNextDiffToolStripMenuItem", "mPreviousDiffOverToolStripMenuItem", "mNextConflictToolStripMenuItem", "mPreviousConflictToolStripMenuItem" };
                 Action openMenus = () => Array.ForEach(new[] { "mFileToolStripMenuItem", "mViewToolStripMenuItem", "mSearchToolStripMenuItem" }, harness.OpenMenu);
