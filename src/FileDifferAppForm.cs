@@ -531,7 +531,7 @@ namespace FileDifferApp
         }
 
 
-        private void PromptToSavedModifiedFiles(bool aboutToSelectNewFiles, out bool userCancelled)
+        private void PromptToSaveModifiedFiles(bool aboutToSelectNewFiles, out bool userCancelled)
         {
             userCancelled = false;
 
@@ -606,7 +606,7 @@ namespace FileDifferApp
         private void OpenFiles(bool reuseFiles, int fileToSelect)
         {
             bool userCancelled;
-            PromptToSavedModifiedFiles(true, out userCancelled);
+            PromptToSaveModifiedFiles(true, out userCancelled);
 
             if (!userCancelled)
             {
@@ -844,7 +844,7 @@ namespace FileDifferApp
             if (!e.Cancel)
             {
                 bool userCancelled;
-                PromptToSavedModifiedFiles(false, out userCancelled);
+                PromptToSaveModifiedFiles(false, out userCancelled);
                 e.Cancel = userCancelled;
             }
 
