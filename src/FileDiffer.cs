@@ -340,8 +340,8 @@ namespace FileDifferApp
 
             bool createMainForm = true;
             // Resolve filesToDiff - use SelectFilesForm if necessary.
-            bool showAlternateMergeFileDialog = filesToDiff.Count != 2 && filesToDiff.Count != 4;
-            if (!showAlternateMergeFileDialog)
+            bool showSelectFilesDialog = filesToDiff.Count != 2 && filesToDiff.Count != 4;
+            if (!showSelectFilesDialog)
             {
                 // Do the first three files exist?
                 for (int fileIndex = 0; fileIndex < filesToDiff.Count; fileIndex++)
@@ -350,12 +350,12 @@ namespace FileDifferApp
                     // does not exist yet.
                     if (fileIndex < 3 && !System.IO.File.Exists(filesToDiff[fileIndex]))
                     {
-                        showAlternateMergeFileDialog = true;
+                        showSelectFilesDialog = true;
                         break;
                     }
                 }
             }
-            if (showAlternateMergeFileDialog)
+            if (showSelectFilesDialog)
             {
                 // The dialog is pre-filled with whatever paths were parsed. Cancelling it ends the
                 // program without creating the main form.
