@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using Microsoft.Win32;
 using NationalInstruments.TestStand.Interop.API;
 using FileDifferUI;
 using TSUtils = NationalInstruments.TestStand.TSUtils;

@@ -414,7 +414,7 @@ namespace FileDifferApp
                 // A merge always resolves types automatically, whatever the setting. A plain
                 // two-file diff follows AutomaticTypeMerging, and when that is off, type conflicts
                 // are left unresolved so that they show as differences.
-                bool automaticMerge = mergingFile ? true : mDifferSettingsFile.AutomaticTypeMerging;
+                bool automaticMerge = mergingFile || mDifferSettingsFile.AutomaticTypeMerging;
 
                 bool opened = false;
                 PropertyObjectFile file = null;
@@ -612,7 +612,7 @@ namespace FileDifferApp
             {
                 // The capacity has room for the source paths plus the merged file path, if there
                 // is one.
-                List<string> fileList = new List<string>(mFilesToDiffFileHolderList.Count + 1); ;
+                List<string> fileList = new List<string>(mFilesToDiffFileHolderList.Count + 1);
                 foreach (DifferFileHolder fileHolder in mFilesToDiffFileHolderList)
                 {
                     fileList.Add(fileHolder.FileObject.Path);
@@ -1347,7 +1347,7 @@ namespace FileDifferApp
         {
             // A null FileDiffer means no diff is loaded. Every save and report item is then
             // disabled.
-            bool anyFilesDiffed = (mFileDifferControl.FileDiffer == null) ? false : true;
+            bool anyFilesDiffed = mFileDifferControl.FileDiffer != null;
             mSaveToolStripMenuItem.Enabled = anyFilesDiffed;
             mSaveAsToolStripMenuItem.Enabled = anyFilesDiffed;
             mSaveFile1ToolStripMenuItem.Enabled = anyFilesDiffed;
@@ -1419,7 +1419,7 @@ namespace FileDifferApp
         {
             // Search is enabled only when a diff exists and its root difference has child
             // differences.
-            bool hasDifferences = mFileDifferControl.FileDiffer == null ? false :  mFileDifferControl.FileDiffer.RootDifference.ChildrenHaveIndividualDifferences;
+            bool hasDifferences = mFileDifferControl.FileDiffer != null && mFileDifferControl.FileDiffer.RootDifference.ChildrenHaveIndividualDifferences;
             mNextDiffOverToolStripMenuItem.Enabled = hasDifferences;
             mNextDiffToolStripMenuItem.Enabled = hasDifferences;
             mPreviousDiffOverToolStripMenuItem.Enabled = hasDifferences;
